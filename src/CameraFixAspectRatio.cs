@@ -13,5 +13,7 @@ public sealed class MonoPInvokeCallbackAttribute : Attribute
 
 public class CameraFixAspectRatio : MonoBehaviour {
 	void Start () {
+		// CameraPosition's X bounds assume a view 1.78 times as wide as it is high.
+		camera.aspect = 1.78f;
 	}
 }

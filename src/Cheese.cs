@@ -66,8 +66,8 @@ public class Cheese : MonoBehaviour {
 			CheeseDestroyCloud();
 			LevelScore.setLevelScore(Points);
 			scoreText.text = "SCORE\n" + LevelScore.getLevelScore() + "\nHIGHEST\n" + LevelScore.getLevelHighScore();
-			// The index advances once per destroyed cheese, before the object goes.
-			GameManager.currentCheeseIndex++;
+			// The level's cheese eaten advances once per destroyed cheese, before the object goes.
+			LevelScore.setLevelCheeseEaten(1);
 			Destroy (gameObject);
 		}
 		else if (Health < ChangeSpriteHealth) {

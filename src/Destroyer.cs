@@ -7,10 +7,13 @@ public class Destroyer : MonoBehaviour {
 		switch (col.gameObject.tag) 
 		{
 		case "Rat":
+			Destroy(col.gameObject);
 			break;
 		case "Cat":
+			Destroy(col.gameObject);
 			break;
 		case "Cheese":
+			Destroy(col.gameObject);
 			break;
 		}
 	}

@@ -154,6 +154,7 @@ public class GameManager : MonoBehaviour, StartAppWrapper.AdEventListener
                         if (CheesesRatsCatsStoppedMoving() || Time.time - slingshot.TimeSinceThrown > 5)
                         {
                             slingshot.enabled = false;
+                            Destroy(Rats[currentRatIndex]);
                             CameraPinchZoomEnabled = false;
                             AnimateCameraToStartPosition();
                             CurrentGameState = GameState.RatMovingToSlingshot;

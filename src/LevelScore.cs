@@ -17,6 +17,10 @@ public class LevelScore {
         currentLevelScore += score;
     }
 
+    public static void setLevelCheeseEaten(int cheese) {
+        currentLevelCheeseEaten += cheese;
+    }
+
     public static int getLevelScore() {
         return currentLevelScore;
     }

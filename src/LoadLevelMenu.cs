@@ -31,6 +31,7 @@ public class LoadLevelMenu : MonoBehaviour {
     }
 
     public void quitGame() {
+        Application.Quit();
     }
 
     public void someEvent(Vector2 v) {
