@@ -75,11 +75,11 @@ namespace UnityEngine
             }
             GameObject gameObject = obj as GameObject;
             List<Component> gone = gameObject != null ? gameObject.components.ToList() : new List<Component> { (Component)obj };
-            obj.destroyed = true;
             if (gameObject != null)
             {
                 GameObject.all.Remove(gameObject);
             }
+            obj.destroyed = true;
             foreach (Component c in gone)
             {
                 c.destroyed = true;
