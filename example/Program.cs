@@ -36,6 +36,8 @@ public static class Program
 
         for (int frame = 0; frame * LevelScene.FrameStep < MaxSeconds; frame++)
         {
+            Engine.RunFrame(LevelScene.FrameStep, touches.Count > 0 ? new[] { touches.Dequeue() } : null);
+            scene.DeliverCollisions();
             if (touches.Count == 0 && pulls.Count > 0 && GameManager.CurrentGameState == GameState.Playing &&
                 scene.Slingshot.enabled && scene.Slingshot.slingshotState == SlingshotState.Idle)
             {
@@ -44,8 +46,6 @@ public static class Program
                     touches.Enqueue(touch);
                 }
             }
-            Engine.RunFrame(LevelScene.FrameStep, touches.Count > 0 ? new[] { touches.Dequeue() } : null);
-            scene.DeliverCollisions();
 
             if (scene.ScoreText.text != scoreText)
             {
