@@ -46,4 +46,15 @@ public class SlingShotTests
         Assert.Equal(SlingshotState.RatFlying, slingshot.slingshotState);
         Assert.True(thrown);
     }
+
+    [Fact]
+    public void APullTooShortPutsTheRatBackWithNothingRaised()
+    {
+        Pull(new Vector3(-14, -6, 0), new Vector3(-14.2f, -6, 0), new Vector3(-14.2f, -6, 0));
+
+        Assert.Equal(new Vector3(-14, -6, 0), rat.transform.position);
+        Assert.True(rat.GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Equal(SlingshotState.Idle, slingshot.slingshotState);
+        Assert.False(thrown);
+    }
 }
