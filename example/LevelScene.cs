@@ -16,7 +16,6 @@ public class LevelScene
     public GameManager GameManager;
     public SlingShot Slingshot;
     public Camera Camera;
-    public Transform Background;
     public Text ScoreText;
     public readonly List<GameObject> Rats = new List<GameObject>();
     public readonly List<GameObject> Cats = new List<GameObject>();
@@ -38,8 +37,7 @@ public class LevelScene
         cameraObject.AddComponent<CameraPinchToZoom>();
         cameraObject.AddComponent<CameraFixAspectRatio>();
 
-        scene.Background = Create("Background", "Untagged", 0, 0).transform;
-        scene.Background.gameObject.AddComponent<ParallaxScrolling>().ParallaxFactor = 10;
+        Create("Background", "Untagged", 0, 0).AddComponent<ParallaxScrolling>().ParallaxFactor = 10;
         scene.ScoreText = Create("ScoreText", "Untagged", 0, 700).AddComponent<Text>();
 
         scene.Slingshot = Create("Slingshot", "Untagged", -14, -7).AddComponent<SlingShot>();

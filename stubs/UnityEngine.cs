@@ -42,12 +42,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             Component component = original as Component;
-            GameObject source = component != null ? component.gameObject : original as GameObject;
-            if (source == null)
-            {
-                return (Object)original.MemberwiseClone();
-            }
-
+            GameObject source = component != null ? component.gameObject : (GameObject)original;
             GameObject clone = new GameObject(source.name + "(Clone)") { tag = source.tag };
             clone.SetActive(source.activeSelf);
             clone.components.Clear();
