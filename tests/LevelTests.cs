@@ -59,7 +59,7 @@ public class LevelTests
         }
     }
 
-    private static PlayBackGroundMusic NewMusic()
+    internal static PlayBackGroundMusic NewMusic()
     {
         Application.LoadLevel(1);
         if (PlayBackGroundMusic.Instance != null)

@@ -80,14 +80,7 @@ public class MenuTests
     [Fact]
     public void TheMusicKeepsOneInstanceThroughLoadsAndStartsAndStops()
     {
-        Application.LoadLevel(1);
-        if (PlayBackGroundMusic.Instance != null)
-        {
-            Object.Destroy(PlayBackGroundMusic.Instance.gameObject);
-        }
-        PlayBackGroundMusic music = new GameObject("Music").AddComponent<PlayBackGroundMusic>();
-        music.backgroundAudioMenu = music.gameObject.AddComponent<AudioSource>();
-        Engine.RunFrame(0.02f);
+        PlayBackGroundMusic music = LevelTests.NewMusic();
         Assert.True(music.backgroundAudioMenu.isPlaying);
 
         Application.LoadLevel(3);
