@@ -32,12 +32,12 @@ public class CameraPinchToZoom : MonoBehaviour {
 					if (camera.isOrthoGraphic) 
 					{
 						camera.orthographicSize += difference * Constants.CameraOrthographicZoomSpeed;
-						// This Y keeps the view's bottom edge at world Y -11. For example, size 9
-						// gives Y -2, and -2 - 9 = -11.
-						transform.position = new Vector3(transform.position.x, cameraPosition.getMinimumYPosition(camera.orthographicSize), transform.position.z);
 						// The clamp keeps the size in Constants' 7..11 range, where
 						// CameraPosition's linear branches apply.
 						camera.orthographicSize = Mathf.Clamp(camera.orthographicSize, Constants.MinCameraOrthographicSize, Constants.MaxCameraOrthographicSize);
+						// This Y keeps the view's bottom edge at world Y -11. For example, size 9
+						// gives Y -2, and -2 - 9 = -11.
+						transform.position = new Vector3(transform.position.x, cameraPosition.getMinimumYPosition(camera.orthographicSize), transform.position.z);
 					}
 				}
 			}

@@ -376,7 +376,7 @@ public class GameManager : MonoBehaviour, StartAppWrapper.AdEventListener
         CurrentGameState = GameState.RatMovingToSlingshot;
 
         var distance = Vector2.Distance(
-            Rats[currentRatIndex].transform.position / 10,
+            Rats[currentRatIndex].transform.position,
             slingshot.RatWaitPosition.transform.position);
 
         Rats[currentRatIndex].transform.positionTo(distance / 25, slingshot.RatWaitPosition.transform.position, false)

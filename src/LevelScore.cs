@@ -198,9 +198,9 @@ public class LevelScore {
     public static void loadFromPlayerDataFile() {
         if (File.Exists(Application.persistentDataPath + "/ratfury.dat")) {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/ratfury.dat", FileMode.Open);
-            playerData = (List<PlayerData>) bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/ratfury.dat", FileMode.Open)) {
+                playerData = (List<PlayerData>) bf.Deserialize(file);
+            }
         }
         else {
             playerData = new List<PlayerData>();

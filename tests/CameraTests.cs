@@ -31,6 +31,7 @@ public class CameraTests
 
         Engine.RunFrame(0.02f, new[] { Moved(400, -10), Moved(600, 10) });
         Assert.Equal(7, camera.orthographicSize, 3);
+        Assert.Equal(-4, camera.transform.position.y, 3);
 
         Engine.RunFrame(0.02f, new[] { Moved(420, 20), new Touch { phase = TouchPhase.Stationary, position = new Vector2(580, 300) } });
         Assert.Equal(7, camera.orthographicSize, 3);
