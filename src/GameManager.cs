@@ -62,9 +62,7 @@ public class GameManager : MonoBehaviour, StartAppWrapper.AdEventListener
     public static bool CameraPinchZoomEnabled = true;
 
     public void onReceiveAd() {
-        float z = scoreTextStartingYPos;
-        z -= 90;
-        scoreText.transform.position = new Vector3(scoreText.transform.position.x, z, scoreText.transform.position.z);
+        scoreText.transform.position = new Vector3(scoreText.transform.position.x, scoreTextStartingYPos - 90, scoreText.transform.position.z);
     }
 
     public void onFailedToReceiveAd() {
@@ -72,9 +70,7 @@ public class GameManager : MonoBehaviour, StartAppWrapper.AdEventListener
     }
 
     public void HandleAdLoaded(object sender, EventArgs args) {
-        float z = scoreTextStartingYPos;
-        z -= 90;
-        scoreText.transform.position = new Vector3(scoreText.transform.position.x, z, scoreText.transform.position.z);
+        scoreText.transform.position = new Vector3(scoreText.transform.position.x, scoreTextStartingYPos - 90, scoreText.transform.position.z);
     }
 
     public void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
