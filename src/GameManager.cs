@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour, StartAppWrapper.AdEventListener
 
     private CameraPosition cameraPosition;
 
-    private int i = 1;
+    private int nextRatLeftToReward = 1;
     public static int actualRatsLeftInGame;
     private BannerView adMobBannerView;
     private AdRequest adMobBannerRequest;
@@ -168,10 +168,10 @@ public class GameManager : MonoBehaviour, StartAppWrapper.AdEventListener
                 case GameState.Won:
                     if (CheesesRatsCatsStoppedMoving()) {
                         // If number of rats not thrown then score needs to be increased still.
-                        while(i <= actualRatsLeftInGame ) {
+                        while(nextRatLeftToReward <= actualRatsLeftInGame ) {
                             LevelScore.setLevelScore(10000);
                             scoreText.text = "SCORE\n" + LevelScore.getLevelScore() + "\nHIGHEST\n" + LevelScore.getLevelHighScore();
-                            i++;
+                            nextRatLeftToReward++;
                         }
 
                         Time.timeScale = 0;
