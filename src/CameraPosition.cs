@@ -12,7 +12,7 @@ public class CameraPosition
 	
 	public float getMinimumXPosition(float CameraOrthographicSize)
 	{
-		if (CameraOrthographicSize == 11) 
+		if (CameraOrthographicSize == Constants.MaxCameraOrthographicSize) 
 		{
 			return 0;
 		}
@@ -24,13 +24,13 @@ public class CameraPosition
 		{
 			// Size 8 gives -5.34. The result is negative below size 11 and mirrors
 			// getMaximumXPosition.
-			return (CameraOrthographicSize - 11) * 1.78f;
+			return (CameraOrthographicSize - Constants.MaxCameraOrthographicSize) * 1.78f;
 		}
 	}
 
 	public float getMaximumXPosition(float CameraOrthographicSize)
 	{
-		if (CameraOrthographicSize == 11) 
+		if (CameraOrthographicSize == Constants.MaxCameraOrthographicSize) 
 		{
 			return 0;
 		}
@@ -40,13 +40,13 @@ public class CameraPosition
 		} 
 		else 
 		{
-			return (11 - CameraOrthographicSize) * 1.78f;
+			return (Constants.MaxCameraOrthographicSize - CameraOrthographicSize) * 1.78f;
 		}
 	}
 
 	public float getMinimumYPosition(float CameraOrthographicSize)
 	{
-		if (CameraOrthographicSize >= 11) 
+		if (CameraOrthographicSize >= Constants.MaxCameraOrthographicSize) 
 		{
 			return 0;
 		}
@@ -57,13 +57,13 @@ public class CameraPosition
 		else 
 		{
 			// Size 8 gives -3. The view's bottom edge (Y - size) stays at -11.
-			return CameraOrthographicSize - 11;
+			return CameraOrthographicSize - Constants.MaxCameraOrthographicSize;
 		}
 	}
 
 	public float getMaximumYPosition(float CameraOrthographicSize)
 	{
-		if (CameraOrthographicSize >= 11) 
+		if (CameraOrthographicSize >= Constants.MaxCameraOrthographicSize) 
 		{
 			return 0;
 		}
@@ -73,7 +73,7 @@ public class CameraPosition
 		} 
 		else 
 		{
-			return 11 - CameraOrthographicSize;
+			return Constants.MaxCameraOrthographicSize - CameraOrthographicSize;
 		}
 	}
 }
